@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class GridPlayerComponent : MonoBehaviour {
+    public MatchController.GridPlayer thisPlayer;
+}
