@@ -76,45 +76,45 @@ public class GridWinCanvasController : MonoBehaviour
 		GameColors.EmissionColor emissionColor = GameManager.gameManager.player1.emissionColor;
 
 		// Add bonuses if certain colors are chosen.
-		if (emissionColor == GameColors.EmissionColor.trail)
+		if (emissionColor == GameColors.EmissionColor.Blue)
 		{
 			// Only the kill type matching the emission colour gets a bonus: ×1.5 truncated on a
 			// metal body, ×2 on black. For example, 3 trail kills on metal trail give (int)(30 ×
 			// 1.5) = 45.
-			if (bodyColor == GameColors.BodyColor.metal) trail = (int)(trail * 1.5);
-			else if (bodyColor == GameColors.BodyColor.black) trail *= 2;
+			if (bodyColor == GameColors.BodyColor.White) trail = (int)(trail * 1.5);
+			else if (bodyColor == GameColors.BodyColor.Black) trail *= 2;
 			else Debug.LogError("Could not identify bodyColor");
 		}
-		else if (emissionColor == GameColors.EmissionColor.cutoff)
+		else if (emissionColor == GameColors.EmissionColor.Green)
 		{
-			if (bodyColor == GameColors.BodyColor.metal) cutoff = (int)(cutoff * 1.5);
-			else if (bodyColor == GameColors.BodyColor.black) cutoff *= 2;
+			if (bodyColor == GameColors.BodyColor.White) cutoff = (int)(cutoff * 1.5);
+			else if (bodyColor == GameColors.BodyColor.Black) cutoff *= 2;
 			else Debug.LogError("Could not identify bodyColor");
 		}
-		else if (emissionColor == GameColors.EmissionColor.shield)
+		else if (emissionColor == GameColors.EmissionColor.Yellow)
 		{
-			if (bodyColor == GameColors.BodyColor.metal) shield = (int)(shield * 1.5);
-			else if (bodyColor == GameColors.BodyColor.black) shield *= 2;
+			if (bodyColor == GameColors.BodyColor.White) shield = (int)(shield * 1.5);
+			else if (bodyColor == GameColors.BodyColor.Black) shield *= 2;
 			else Debug.LogError("Could not identify bodyColor");
 		}
-		else if (emissionColor == GameColors.EmissionColor.disc)
+		else if (emissionColor == GameColors.EmissionColor.Pink)
 		{
-			if (bodyColor == GameColors.BodyColor.metal) disc = (int)(disc * 1.5);
-			else if (bodyColor == GameColors.BodyColor.black) disc *= 2;
+			if (bodyColor == GameColors.BodyColor.White) disc = (int)(disc * 1.5);
+			else if (bodyColor == GameColors.BodyColor.Black) disc *= 2;
 			else Debug.LogError("Could not identify bodyColor");
 		}
-		else if (emissionColor == GameColors.EmissionColor.bomb)
+		else if (emissionColor == GameColors.EmissionColor.Purple)
 		{
-			if (bodyColor == GameColors.BodyColor.metal) bomb = (int)(bomb * 1.5);
-			else if (bodyColor == GameColors.BodyColor.black) bomb *= 2;
+			if (bodyColor == GameColors.BodyColor.White) bomb = (int)(bomb * 1.5);
+			else if (bodyColor == GameColors.BodyColor.Black) bomb *= 2;
 			else Debug.LogError("Could not identify bodyColor");
 		}
-		else if (emissionColor == GameColors.EmissionColor.gold)
+		else if (emissionColor == GameColors.EmissionColor.Red)
 		{
 			// Gold boosts the match award instead, so it adds nothing after a loss, where match is
 			// 0. A metal gold win gives 150 and a black gold win 200.
-			if (bodyColor == GameColors.BodyColor.metal) match = (int)(match * 1.5);
-			else if (bodyColor == GameColors.BodyColor.black) match *= 2;
+			if (bodyColor == GameColors.BodyColor.White) match = (int)(match * 1.5);
+			else if (bodyColor == GameColors.BodyColor.Black) match *= 2;
 			else Debug.LogError("Could not identify bodyColor");
 		}
 		else

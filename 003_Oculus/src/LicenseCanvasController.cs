@@ -13,11 +13,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 
-[System.Serializable]
-public class TransformArray {
-    public Transform[] transformArray;
-}
-    
 public class LicenseCanvasController : MonoBehaviour {
     [SerializeField] float speed = 0.1f;
     [SerializeField] Transform[] subtitles;

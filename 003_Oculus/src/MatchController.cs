@@ -64,10 +64,10 @@ public class MatchController : MonoBehaviour {
 
 		//assign body colors (the other body color than the player's)
 		for (int i = 1; i < players.Length; i++) {
-			if (players[0].bodyColor == GameColors.BodyColor.RED)
-				players[i].bodyColor = GameColors.BodyColor.BLUE;
+			if (players[0].bodyColor == GameColors.BodyColor.White)
+				players[i].bodyColor = GameColors.BodyColor.Black;
 			 else 
-				players[i].bodyColor = GameColors.BodyColor.RED;
+				players[i].bodyColor = GameColors.BodyColor.White;
 		}
 
 		//assign emission colors from randmized cool;

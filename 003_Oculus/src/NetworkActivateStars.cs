@@ -23,6 +23,6 @@ public class NetworkActivateStars : MonoBehaviour
 			roundWins = NetworkMatchController.networkMatchController.clientRoundWins;
 		}
 	
-		networkPlayerController.CallRpcSetStars(roundWins);
+		networkPlayerController.RpcSetStars(roundWins);
 	}
 }

@@ -30,7 +30,7 @@ public class NetworkMoveDisc : NetworkBehaviour
 
 	public override void OnStartClient()
 	{
-		textureAtlas.SetMaterial(GameColors.MeshType.SideWalls, bodyColor, emissionColor);
+		textureAtlas.SetMaterial(GameColors.MeshType.Disc, bodyColor, emissionColor);
 	}
 
 	void Update ()

@@ -50,14 +50,14 @@ public class NetworkPlayerCollision : MonoBehaviour
 				deadPlayer = 1;
 			}
 				
-			NetworkRoundController.networkRoundController.CallRpcPlayWinAudio(deadPlayer);
+			NetworkRoundController.networkRoundController.RpcPlayWinAudio(deadPlayer);
 			NetworkMatchController.networkMatchController.UpdateRoundWins(deadPlayer);
 		}
 
 		if (!isDead)
 		{			
 			isDead = true;
-			networkPlayerController.CallRpcOnTriggerEnter();
+			networkPlayerController.RpcOnTriggerEnter();
 		}
 	}
 
@@ -71,7 +71,7 @@ public class NetworkPlayerCollision : MonoBehaviour
 
 			if (other.transform.parent.name == "ClientTrailColliders")
 			{
-				networkPlayerController.CallRpcUpdateClientKillStats(0);
+				networkPlayerController.RpcUpdateClientKillStats(0);
 			}
 		}
 		// Server died from colliding with a wall
@@ -94,7 +94,7 @@ public class NetworkPlayerCollision : MonoBehaviour
 			{
 				GameManager.gameManager.onlineStats.shieldDeaths++;
 				Debug.Log("Shield Death");
-				networkPlayerController.CallRpcUpdateClientKillStats(1);
+				networkPlayerController.RpcUpdateClientKillStats(1);
 			}
 		}
 		// Server died from colliding with the client's light cycle back bumper
@@ -102,21 +102,21 @@ public class NetworkPlayerCollision : MonoBehaviour
 		{
 			GameManager.gameManager.onlineStats.cutoffDeaths++;
 			Debug.Log("Cut-Off Death");
-			networkPlayerController.CallRpcUpdateClientKillStats(2);
+			networkPlayerController.RpcUpdateClientKillStats(2);
 		}
 		// Server died from colliding with the client's disc
 		else if (other.gameObject.CompareTag("NetworkDisc"))
 		{
 			GameManager.gameManager.onlineStats.discDeaths++;
 			Debug.Log("Disc Death");
-			networkPlayerController.CallRpcUpdateClientKillStats(3);
+			networkPlayerController.RpcUpdateClientKillStats(3);
 		}
 		// Server died from colliding with the client's bomb
 		else if (other.gameObject.CompareTag("NetworkBomb"))
 		{
 			GameManager.gameManager.onlineStats.bombDeaths++;
 			Debug.Log("Bomb Death");
-			networkPlayerController.CallRpcUpdateClientKillStats(4);
+			networkPlayerController.RpcUpdateClientKillStats(4);
 		}
 		else
 		{
@@ -130,7 +130,7 @@ public class NetworkPlayerCollision : MonoBehaviour
 		// Client died from colliding with the server's trail
 		if (other.gameObject.CompareTag("TrailCollider"))
 		{
-			networkPlayerController.CallRpcUpdateClientDeathStats(0);
+			networkPlayerController.RpcUpdateClientDeathStats(0);
 
 			if (other.transform.parent.name == "ServerTrailColliders")
 			{
@@ -142,7 +142,7 @@ public class NetworkPlayerCollision : MonoBehaviour
 		// Client died from colliding with a wall
 		else if (other.gameObject.CompareTag("Wall"))
 		{
-			networkPlayerController.CallRpcUpdateClientDeathStats(1);
+			networkPlayerController.RpcUpdateClientDeathStats(1);
 		}
 		// Client died from colliding with the server's light cycle body
 		else if (other.gameObject.name == "CycleBody")
@@ -150,12 +150,12 @@ public class NetworkPlayerCollision : MonoBehaviour
 			// Client died from head-on collision
 			if (!other.transform.GetComponent<NetworkPlayerCollision>().isInvincible)
 			{
-				networkPlayerController.CallRpcUpdateClientDeathStats(2);
+				networkPlayerController.RpcUpdateClientDeathStats(2);
 			}
 			// Client died from colliding with shield-protected server
 			else
 			{
-				networkPlayerController.CallRpcUpdateClientDeathStats(3);
+				networkPlayerController.RpcUpdateClientDeathStats(3);
 				Debug.Log("Shield Kill");
 				GameManager.gameManager.onlineStats.shieldKills++;
 				MatchController.matchController.shieldKills++;
@@ -164,7 +164,7 @@ public class NetworkPlayerCollision : MonoBehaviour
 		// Client died from colliding with the server's light cycle back bumper
 		else if (other.gameObject.name == "BackCollider")
 		{
-			networkPlayerController.CallRpcUpdateClientDeathStats(4);
+			networkPlayerController.RpcUpdateClientDeathStats(4);
 			Debug.Log("Cutoff Kill");
 			GameManager.gameManager.onlineStats.cutoffKills++;
 			MatchController.matchController.cutoffKills++;
@@ -172,7 +172,7 @@ public class NetworkPlayerCollision : MonoBehaviour
 		// Client died from colliding with the server's disc
 		else if (other.gameObject.CompareTag("NetworkDisc"))
 		{
-			networkPlayerController.CallRpcUpdateClientDeathStats(5);
+			networkPlayerController.RpcUpdateClientDeathStats(5);
 			Debug.Log("Disc Kill");
 			GameManager.gameManager.onlineStats.discKills++;
 			MatchController.matchController.discKills++;
@@ -180,7 +180,7 @@ public class NetworkPlayerCollision : MonoBehaviour
 		// Client died from colliding with the server's bomb
 		else if (other.gameObject.CompareTag("NetworkBomb"))
 		{
-			networkPlayerController.CallRpcUpdateClientDeathStats(6);
+			networkPlayerController.RpcUpdateClientDeathStats(6);
 			Debug.Log("Bomb Kill");
 			GameManager.gameManager.onlineStats.bombKills++;
 			MatchController.matchController.bombKills++;

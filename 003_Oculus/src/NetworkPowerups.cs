@@ -200,11 +200,11 @@ public class NetworkPowerups : NetworkBehaviour {
     void StartDiscRpc(Vector3 direction, int bodyColor, int emissionColor, float speedUpgrade, int totalCollisions) {
         GameObject discClone = (GameObject) Instantiate(disc, discThrowRight.position, Quaternion.identity);
         NetworkMoveDisc discNetwork = discClone.GetComponent < NetworkMoveDisc > ();
-        discNetwork.Networkdirection = direction;
-        discNetwork.NetworkbodyColor = bodyColor;
-        discNetwork.NetworkemissionColor = emissionColor;
-        discNetwork.NetworkspeedUpgrade = speedUpgrade;
-        discNetwork.NetworktotalCollisions = totalCollisions;
+        discNetwork.direction = direction;
+        discNetwork.bodyColor = bodyColor;
+        discNetwork.emissionColor = emissionColor;
+        discNetwork.speedUpgrade = speedUpgrade;
+        discNetwork.totalCollisions = totalCollisions;
         NetworkServer.Spawn(discClone);
 
         RpcStartDisc();
@@ -223,9 +223,9 @@ public class NetworkPowerups : NetworkBehaviour {
     void StartBombRpc(float scale, float time, bool serverBomb) {
         GameObject bombClone = (GameObject) Instantiate(bomb, transform.position, Quaternion.identity);
         NetworkBombController bombNetwork = bombClone.GetComponent<NetworkBombController>();
-        bombNetwork.NetworkserverBomb = serverBomb;
-        bombNetwork.Networkscale = scale;
-        bombNetwork.Networktime = time;
+        bombNetwork.serverBomb = serverBomb;
+        bombNetwork.scale = scale;
+        bombNetwork.time = time;
         NetworkServer.Spawn(bombClone);
 
         RpcStartBomb();

@@ -11,11 +11,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using VRStandardAssets.Utils;
 
-[System.Serializable]
-public class TextArray {
-    public Text[] textArray;
-}
-
 public class PowerupStoreCanvasController : MonoBehaviour {
     /// <summary>
     /// Set in Awake; the last instance to wake is the one other code reaches.

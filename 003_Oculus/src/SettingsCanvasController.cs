@@ -15,7 +15,7 @@ public class SettingsCanvasController : MonoBehaviour {
     public AudioMixer masterMixer;
     public Slider musicSlider, sfxSlider;
 
-    public void Awake() {
+    protected virtual void Awake() {
         settingsCanvasController = this;
     }
 
@@ -23,7 +23,7 @@ public class SettingsCanvasController : MonoBehaviour {
         gameObject.SetActive(false);
     }
     
-    public void OnEnable() {
+    protected virtual void OnEnable() {
         SetComfort();
         // Slider is set before applying so the on-screen value matches the saved volume.
         musicSlider.value = GameManager.gameManager.musicVolume;

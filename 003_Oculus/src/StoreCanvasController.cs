@@ -147,7 +147,7 @@ public class StoreCanvasController : MonoBehaviour
 		GameManager.gameManager.player1.bodyColor  = (GameColors.BodyColor)  selectedBodyColor;
 		GameManager.gameManager.player1.emissionColor  = (GameColors.EmissionColor)  selectedEmissionColor;
 		player1FrontCycle.SetMaterial(
-			GameColors.MeshType.cycleBodyFront,
+			GameColors.MeshType.Cycle,
 			GameManager.gameManager.player1.bodyColor,
 			GameManager.gameManager.player1.emissionColor
 		);
