@@ -106,12 +106,12 @@ public class MoveComputer : GridPlayerComponent {
 	RaycastHit CastRay(Vector3 rayPosition, Vector3 rayDirection) {
 		playerLayerMask = 1 << playerLayer;
 
-		trailLayer = 0;
+		trailLayerMask = 0;
 		if (computerCollision.isInvincible && GameManager.gameManager.powerupUpgrades[1].intArray[1] == 3) {
 			trailLayerMask = 1 << trailLayer;
 		}
 
-		player1Layer = 0;
+		player1LayerMask = 0;
 		if (player1Collision.isInvincible && GameManager.gameManager.powerupUpgrades[1].intArray[1] == 3) {
 			player1LayerMask = 1 << player1Layer;
 		}
@@ -181,7 +181,7 @@ public class MoveComputer : GridPlayerComponent {
 				trail.enabled = false;
 			}
 						
-			yield return new WaitForSeconds((GameManager.gameManager.powerupUpgrades[1].intArray[0])/2 + .5f);
+			yield return new WaitForSeconds((GameManager.gameManager.powerupUpgrades[1].intArray[0])/2f + .5f);
 
 			shieldAudio.Stop();
 			shieldParticles.gameObject.SetActive(false);

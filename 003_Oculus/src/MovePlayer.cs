@@ -57,6 +57,10 @@ public class MovePlayer : GridPlayerComponent {
 			return;
 		}
 
+		if (Input.GetKeyDown(KeyCode.Escape)) {
+			pauseCanvas.SetActive(true);
+		}
+
 		MoveForward();
 
 		if (!Input.GetButton("Fire1")) {

@@ -163,7 +163,7 @@ public class Powerups : MonoBehaviour
 			trail.enabled = false;
 		}
 
-		yield return new WaitForSeconds(GameManager.gameManager.powerupUpgrades[1].intArray[0] / 2 + 0.5f);
+		yield return new WaitForSeconds(GameManager.gameManager.powerupUpgrades[1].intArray[0] / 2f + 0.5f);
 
 		shieldAudio.Stop();
 		shieldParticles.gameObject.SetActive(false);

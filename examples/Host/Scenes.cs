@@ -34,7 +34,7 @@ public static class Scenes
 		go.tag = tag;
 		go.layer = layer;
 		if (parent != null)
-			go.transform.parent = parent;
+			go.transform.SetParent(parent, false);
 		go.SetActive(active);
 		return go;
 	}
@@ -148,13 +148,15 @@ public static class Scenes
 		}
 		Add<ChangeWallColors>(Make("Ground"), "tronGround", Material("Ground"));
 
+		// Win sounds of players 1 to 4, then the draw's.
 		AudioSource[] annihilated = new AudioSource[4];
-		AudioSource[] wins = new AudioSource[4];
+		AudioSource[] wins = new AudioSource[5];
 		for (int i = 0; i < 4; i++)
 		{
 			annihilated[i] = Add<AudioSource>(Make("Annihilated" + (i + 1)));
 			wins[i] = Add<AudioSource>(Make("Win" + (i + 1)));
 		}
+		wins[4] = Sound("Draw", 2f);
 
 		GameObject hud = Make("HUD");
 		Text[] powerupTexts = new Text[4];

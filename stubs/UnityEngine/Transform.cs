@@ -113,6 +113,20 @@ namespace UnityEngine
 			}
 		}
 
+		public void SetParent(Transform parent, bool worldPositionStays)
+		{
+			Vector3 position = m_LocalPosition;
+			Quaternion rotation = m_LocalRotation;
+			Vector3 scale = m_LocalScale;
+			this.parent = parent;
+			if (!worldPositionStays)
+			{
+				m_LocalPosition = position;
+				m_LocalRotation = rotation;
+				m_LocalScale = scale;
+			}
+		}
+
 		public Transform root
 		{
 			get { return m_Parent == null ? this : m_Parent.root; }
