@@ -63,9 +63,9 @@ namespace UnityEngine
 			Time.now += Time.deltaTime;
 			Time.sinceLoad += Time.deltaTime;
 
-			RunStarts();
 			List<Action> due = later;
 			later = new List<Action>();
+			RunStarts();
 			foreach (Action action in due)
 				Guard(action);
 			Physics.Step();
