@@ -13,11 +13,12 @@ public abstract class GridTest : EngineTest
 		Engine.Frame();
 	}
 
+	// Loads Grid and runs until the round's countdown has begun.
 	protected static void LoadGrid()
 	{
 		SceneManager.LoadScene("Grid");
-		Engine.Frame();
-		Engine.Frame();
+		for (int frame = 0; frame < 3; frame++)
+			Engine.Frame();
 	}
 
 	// Loads Grid and runs until the countdown is over and the cycles move.
