@@ -90,7 +90,7 @@ public class NetworkMovePlayer : NetworkBehaviour
 
 		if (Mathf.Abs(deltaY) > 180f)
 		{
-			deltaY = Mathf.Abs(deltaY) - 360f;
+			deltaY -= Mathf.Sign(deltaY) * 360f;
 		}
 
 		deltaY = Mathf.Clamp(deltaY, -animThreshold, animThreshold);

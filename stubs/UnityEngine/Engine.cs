@@ -577,7 +577,11 @@ namespace UnityEngine
 				Component added = Attach(copy, component.GetType());
 				map[component] = added;
 				if (added is MonoBehaviour behaviour)
+				{
+					// A script keeps its enabled state, as the engine serializes it.
+					behaviour.enabledFlag = ((MonoBehaviour)component).enabledFlag;
 					created.Add(behaviour);
+				}
 			}
 			foreach (Transform child in source.transform.children)
 				CopyTree(child.gameObject, map, copy.transform, created);
