@@ -20,6 +20,7 @@ public static class Program
 		Scene scene = SceneManager.GetActiveScene();
 		int round = 0;
 		bool swiped = false;
+		bool boardShown = false;
 		while (Time.unscaledTime < 1800f)
 		{
 			GameObject rotator = GameObject.Find("CameraRotator");
@@ -48,11 +49,16 @@ public static class Program
 				else
 					Console.WriteLine("host: " + scene.name + ", match winner is player " + (MatchController.matchController.matchWinner + 1));
 			}
-			if (scene.name == "GridWin" && GameObject.Find("MainMenuButton") && MySceneManager.mySceneManager.acceptInput)
+			// The board's last line is revealed before experience and credits count up.
+			if (scene.name == "GridWin" && !boardShown && GameObject.Find("Row7"))
 			{
+				boardShown = true;
 				string[] parts = { "level", "match", "trail", "cut-off", "shield", "disc", "bomb", "total" };
 				for (int i = 0; i < parts.Length; i++)
 					Console.WriteLine("host: credits " + parts[i] + " " + GameObject.Find("Row" + i).GetComponentsInChildren<UnityEngine.UI.Text>()[0].text);
+			}
+			if (scene.name == "GridWin" && GameObject.Find("MainMenuButton") && MySceneManager.mySceneManager.acceptInput)
+			{
 				Console.WriteLine("host: results done; credits " + GameManager.gameManager.credits + ", level " + GameManager.gameManager.level);
 				return 0;
 			}
