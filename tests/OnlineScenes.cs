@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using VRStandardAssets.Utils;
 using static GameColors;
+using static Scenes;
 
 public static class OnlineScenes
 {
@@ -21,61 +22,15 @@ public static class OnlineScenes
 		Engine.scenes["GridWin"] = GridWin;
 	}
 
-	private static GameObject Make(string name, Transform parent = null, bool active = true, string tag = "Untagged")
-	{
-		GameObject go = new GameObject(name) { tag = tag };
-		go.transform.parent = parent;
-		go.SetActive(active);
-		return go;
-	}
-
 	private static GameObject At(GameObject go, float x, float y, float z)
 	{
 		go.transform.localPosition = new Vector3(x, y, z);
 		return go;
 	}
 
-	// Adds a component and sets its serialized fields, as loading a scene does.
-	private static T Add<T>(GameObject go, params object[] fields) where T : Component
-	{
-		T component = go.AddComponent<T>();
-		for (int i = 0; i < fields.Length; i += 2)
-			Engine.Set(component, (string)fields[i], fields[i + 1]);
-		return component;
-	}
-
-	private static AudioClip[] Clips(int count, float seconds = 1f)
-	{
-		AudioClip[] clips = new AudioClip[count];
-		for (int i = 0; i < count; i++)
-			clips[i] = AudioClip.Create("Clip" + i, (int)(seconds * 100), 1, 100, false);
-		return clips;
-	}
-
-	private static AudioSource Sound(string name, Transform parent = null, float seconds = 1f)
-	{
-		return Add<AudioSource>(Make(name, parent), "clip", Clips(1, seconds)[0]);
-	}
-
-	private static Text Label(string name, Transform parent = null)
-	{
-		return Make(name, parent).AddComponent<Text>();
-	}
-
-	private static Mesh Quad()
-	{
-		return new Mesh { uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) } };
-	}
-
-	private static TextureAtlas Atlas(GameObject go, MeshType meshType)
-	{
-		go.AddComponent<MeshFilter>().sharedMesh = Quad();
-		return Add<TextureAtlas>(go, "meshType", meshType);
-	}
-
 	private static GameObject Prefab<T>(string name, string tag = "Untagged") where T : Component
 	{
-		GameObject go = Make(name, prefabs, true, tag);
+		GameObject go = Make(name, prefabs, tag);
 		go.AddComponent<T>();
 		return go;
 	}
@@ -83,22 +38,22 @@ public static class OnlineScenes
 	// GameManager with GameColors, MySceneManager and MyNetworkManager, as the first scene holds them.
 	public static void Kept()
 	{
-		prefabs = Make("Prefabs", null, false).transform;
+		prefabs = Make("Prefabs", null, active: false).transform;
 		Object.DontDestroyOnLoad(prefabs);
 
-		GameObject manager = Make("GameManager", null, false);
+		GameObject manager = Make("GameManager", null, active: false);
 		manager.AddComponent<GameManager>();
 		Add<GameColors>(manager, "blackWhiteAtlas", new[] { new Material(), new Material() }, "trailAtlas", new Material(),
-			"annihilatedAudioClips", Clips(6), "roundWinAudioClips", Clips(6), "matchWinAudioClips", Clips(8, 2f), "networkAudioClips", Clips(3));
+			"annihilatedAudioClips", Clips("Clip", 6, 1f), "roundWinAudioClips", Clips("Clip", 6, 1f), "matchWinAudioClips", Clips("Clip", 8, 2f), "networkAudioClips", Clips("Clip", 3, 1f));
 		manager.SetActive(true);
 
-		GameObject scenes = Make("MySceneManager", null, false);
+		GameObject scenes = Make("MySceneManager", null, active: false);
 		Add<MySceneManager>(scenes, "fadeImage", Make("Fade", scenes.transform).AddComponent<Image>());
 		scenes.SetActive(true);
 
 		GameObject audio = Make("NetworkAudio", prefabs);
 		foreach (string name in new[] { "GridOnline", "GridMusic", "WinAudio", "ErrorAudio" })
-			Sound(name, audio.transform, 3f);
+			Sound(name, 3f, audio.transform);
 		GameObject trailCollider = Prefab<BoxCollider>("TrailCollider", "TrailCollider");
 		trailCollider.SetActive(false);
 		GameObject pool = Make("ObjectPool", prefabs);
@@ -110,13 +65,13 @@ public static class OnlineScenes
 		Make("ClientTrailColliders", environment.transform);
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject wall = Make("Wall" + i, environment.transform, true, "Wall");
+			GameObject wall = Make("Wall" + i, environment.transform, "Wall");
 			wall.transform.localRotation = Quaternion.Euler(0, 90 * i, 0);
 			wall.transform.localPosition = wall.transform.localRotation * new Vector3(0, 1, 30);
 			Add<BoxCollider>(wall, "size", new Vector3(62, 2, 1));
 		}
 
-		GameObject network = Make("MyNetworkManager", null, false);
+		GameObject network = Make("MyNetworkManager", null, active: false);
 		Add<MyNetworkManager>(network, "matchController", Prefab<MatchController>("MatchController"),
 			"networkMatchController", Prefab<NetworkMatchController>("NetworkMatchController"),
 			"networkRoundController", Prefab<NetworkRoundController>("NetworkRoundController"),
@@ -129,19 +84,19 @@ public static class OnlineScenes
 	{
 		GameObject root = Make("NetworkPlayer", prefabs);
 		NetworkPlayerController controller = root.AddComponent<NetworkPlayerController>();
-		GameObject rotator = Make("CameraRotator", root.transform, false);
+		GameObject rotator = Make("CameraRotator", root.transform, active: false);
 		Transform camera = Make("Camera", Make("CameraHolder", rotator.transform).transform).transform;
 		GameObject lightCycle = Make("LightCycle", root.transform);
 		GameObject body = At(Make("CycleBody", lightCycle.transform), 0, 0.5f, 0);
 		Add<BoxCollider>(body, "size", new Vector3(0.6f, 1, 2));
 		TextureAtlas bodyAtlas = Atlas(body, MeshType.Cycle);
 		NetworkPlayerCollision collision = Add<NetworkPlayerCollision>(body, "networkPlayerController", controller);
-		GameObject trail = At(Make("Trail", lightCycle.transform, false), 0, 0, -1.8f);
+		GameObject trail = At(Make("Trail", lightCycle.transform, active: false), 0, 0, -1.8f);
 		NetworkPlayerColors colors = Add<NetworkPlayerColors>(root, "cycleBody", bodyAtlas, "trail", Atlas(trail, MeshType.Trail));
 		Add<NetworkTronTrail>(trail, "networkPlayerColors", colors);
 
 		NetworkMovePlayer move = Add<NetworkMovePlayer>(root, "myCamera", camera, "lightCycle", lightCycle.transform,
-			"cycleBody", body.AddComponent<Animator>(), "engineAudio", Sound("Engine", root.transform));
+			"cycleBody", body.AddComponent<Animator>(), "engineAudio", Sound("Engine", 1f, root.transform));
 		GameObject disc = Prefab<BoxCollider>("NetworkDisc", "NetworkDisc");
 		Add<NetworkMoveDisc>(disc, "textureAtlas", Atlas(disc, MeshType.Disc), "sparks", disc.AddComponent<ParticleSystem>());
 		GameObject bomb = Prefab<BoxCollider>("NetworkBomb", "NetworkBomb");
@@ -152,19 +107,19 @@ public static class OnlineScenes
 			"disc", disc, "networkPlayerColors", colors, "discThrowRight", At(Make("DiscThrowRight", lightCycle.transform), 1.5f, 0.5f, 1).transform,
 			"bomb", bomb, "boostParticles", root.AddComponent<ParticleSystem>(), "shieldParticles", body.AddComponent<ParticleSystem>());
 		foreach (string sound in new[] { "boostAudio", "shieldAudio", "discAudio", "bombAudio" })
-			Engine.Set(powerups, sound, Sound(sound, root.transform));
+			Engine.Set(powerups, sound, Sound(sound, 1f, root.transform));
 		move.enabled = false;
 		powerups.enabled = false;
 
-		GameObject stars = Make("Stars", root.transform, false);
+		GameObject stars = Make("Stars", root.transform, active: false);
 		Add<NetworkActivateStars>(stars, "networkPlayerController", controller);
-		GameObject hud = Make("HUD", root.transform, false);
-		Engine.Set(controller, "starTransforms", new[] { 0, 1, 2 }.Select(i => Make("Star" + i, stars.transform, false).transform).ToArray());
+		GameObject hud = Make("HUD", root.transform, active: false);
+		Engine.Set(controller, "starTransforms", new[] { 0, 1, 2 }.Select(i => Make("Star" + i, stars.transform, active: false).transform).ToArray());
 		Engine.Set(controller, "powerupsValues", new[] { 0, 1, 2, 3 }.Select(i => Label("Powerup" + i, hud.transform)).ToArray());
 		object[] fields = { "cameraContainer", rotator, "meshFilter", body.GetComponent<MeshFilter>(), "playerMesh", Quad(),
 			"networkPlayerColors", colors, "cycleBodyTextureAtlas", bodyAtlas, "hudCanvas", hud, "networkMovePlayer", move,
 			"networkPlayerCollision", collision, "networkPowerups", powerups, "stars", stars, "trail", trail,
-			"lightCycle", lightCycle, "explosion", Make("Explosion", root.transform, false) };
+			"lightCycle", lightCycle, "explosion", Make("Explosion", root.transform, active: false) };
 		for (int i = 0; i < fields.Length; i += 2)
 			Engine.Set(controller, (string)fields[i], fields[i + 1]);
 		return At(root, 0, 0, -20);
@@ -180,19 +135,19 @@ public static class OnlineScenes
 
 	private static void GridWin()
 	{
-		GameObject levelUp = Make("LevelUpCanvas", null, false);
-		Add<LevelUpCanvasController>(levelUp, "levelText", Label("Level", levelUp.transform), "bonusText", Label("Bonus", levelUp.transform), "boom", Sound("LevelUpBoom"));
-		GameObject board = Make("ResultsCanvas", null, false);
-		GridWinCanvasController results = Add<GridWinCanvasController>(board, "boom", Sound("Boom"), "levelUpCanvas", levelUp,
-			"mainMenu", Make("MainMenuButton", null, false), "refillPowerups", Make("RefillButton", null, false),
-			"errorAudio", Sound("ErrorAudio"), "notEnoughCredits", Sound("NotEnoughCredits"),
-			"gridCanvasText", new[] { 0, 1, 2, 3, 4, 5, 6, 7 }.Select(i => Label("Value", Make("Row" + i, board.transform, false).transform)).ToArray());
-		GameObject credits = Make("CreditsCanvas", null, false);
+		GameObject levelUp = Make("LevelUpCanvas", null, active: false);
+		Add<LevelUpCanvasController>(levelUp, "levelText", Label("Level", levelUp.transform), "bonusText", Label("Bonus", levelUp.transform), "boom", Sound("LevelUpBoom", 1f));
+		GameObject board = Make("ResultsCanvas", null, active: false);
+		GridWinCanvasController results = Add<GridWinCanvasController>(board, "boom", Sound("Boom", 1f), "levelUpCanvas", levelUp,
+			"mainMenu", Make("MainMenuButton", null, active: false), "refillPowerups", Make("RefillButton", null, active: false),
+			"errorAudio", Sound("ErrorAudio", 1f), "notEnoughCredits", Sound("NotEnoughCredits", 1f),
+			"gridCanvasText", new[] { 0, 1, 2, 3, 4, 5, 6, 7 }.Select(i => Label("Value", Make("Row" + i, board.transform, active: false).transform)).ToArray());
+		GameObject credits = Make("CreditsCanvas", null, active: false);
 		CreditsCanvasController creditsCanvas = Add<CreditsCanvasController>(credits, "levelText", Label("Level", credits.transform),
 			"expSlider", Make("Experience", credits.transform).AddComponent<Slider>(), "movementSpeedDescription", Label("Speed", credits.transform),
-			"matchBonusDescription", Label("Bonus", credits.transform), "creditsText", Label("Credits", credits.transform), "coinAudio", Sound("Coins"));
-		Add<GridWinSceneController>(Make("GridWinSceneController"), "trumpets", Sound("Trumpets"), "matchWinsAudio", Add<AudioSource>(Make("MatchWins")),
-			"matchResults", Sound("MatchResults"), "music1", Sound("Music1"), "music2", Sound("Music2"),
+			"matchBonusDescription", Label("Bonus", credits.transform), "creditsText", Label("Credits", credits.transform), "coinAudio", Sound("Coins", 1f));
+		Add<GridWinSceneController>(Make("GridWinSceneController"), "trumpets", Sound("Trumpets", 1f), "matchWinsAudio", Add<AudioSource>(Make("MatchWins")),
+			"matchResults", Sound("MatchResults", 1f), "music1", Sound("Music1", 1f), "music2", Sound("Music2", 1f),
 			"gridWinCanvasController", results, "creditCanvas", creditsCanvas, "playerColors", new PlayerColors[0], "winParticles", new GameObject[0]);
 	}
 }

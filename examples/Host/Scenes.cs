@@ -81,8 +81,13 @@ public static class Scenes
 	// A blank part coloured from an atlas: a quad mesh whose UVs the atlas maps.
 	public static TextureAtlas Atlas(GameObject go, GameColors.MeshType meshType)
 	{
-		go.AddComponent<MeshFilter>().sharedMesh = new Mesh { uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) } };
+		go.AddComponent<MeshFilter>().sharedMesh = Quad();
 		return Add<TextureAtlas>(go, "meshType", meshType);
+	}
+
+	public static Mesh Quad()
+	{
+		return new Mesh { uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) } };
 	}
 
 	public static Material Material(string name)
