@@ -39,11 +39,6 @@ namespace UnityEngine
 			get { return scale; }
 			set { scale = value; }
 		}
-
-		public static int frameCount
-		{
-			get { return Engine.frameCount; }
-		}
 	}
 
 	public static class Debug
@@ -88,7 +83,6 @@ namespace UnityEngine
 	{
 		None,
 		Escape,
-		Space,
 		F,
 	}
 

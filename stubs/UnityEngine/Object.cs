@@ -293,11 +293,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return enabledFlag && owner.activeInHierarchy; }
-		}
 	}
 
 	public class MonoBehaviour : Behaviour

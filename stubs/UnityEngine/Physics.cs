@@ -16,7 +16,6 @@ namespace UnityEngine
 		[NonSerialized] internal int lastFrame = -1;
 
 		public bool enabled = true;
-		public bool isTrigger = true;
 
 		public Collider()
 		{

@@ -183,7 +183,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
-		public float volume = 1f;
 		[NonSerialized] private bool playing;
 		[NonSerialized] private bool paused;
 		[NonSerialized] private double startsAt;

@@ -28,11 +28,6 @@ namespace UnityEngine.Events
 			listeners.Add(call);
 		}
 
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			listeners.Remove(call);
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			foreach (UnityAction<T0> listener in listeners.ToArray())
@@ -72,7 +67,6 @@ namespace UnityEngine.UI
 
 		public float minValue;
 		public float maxValue = 1f;
-		public bool wholeNumbers;
 		[NonSerialized] public SliderEvent onValueChanged = new SliderEvent();
 		private float m_Value;
 
@@ -83,8 +77,6 @@ namespace UnityEngine.UI
 			set
 			{
 				float clamped = Mathf.Clamp(value, minValue, maxValue);
-				if (wholeNumbers)
-					clamped = Mathf.Round(clamped);
 				if (clamped == m_Value)
 					return;
 				m_Value = clamped;
