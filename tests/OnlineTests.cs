@@ -139,6 +139,16 @@ public class OnlineTests : EngineTest
 		Assert.Equal((395, 2), (GameManager.gameManager.credits, GameManager.gameManager.level));
 		GameManager.Stats online = GameManager.gameManager.onlineStats;
 		Assert.Equal((1, 3, 1, 3, 1), (online.matchWins, online.roundWins, online.roundLosses, online.trailKills, online.wallDeaths));
+
+		// A second match starts at 0-0: one round win doesn't end it.
+		MySceneManager.mySceneManager.ToScene(MySceneManager.Scenes.MainMenu, false);
+		Assert.Equal("MainMenu", NextScene());
+		otherAt = new Vector3(10, 0, -12);
+		StartRound();
+		Assert.Equal((0, 0), (NetworkMatchController.networkMatchController.serverRoundWins, NetworkMatchController.networkMatchController.clientRoundWins));
+		OtherCrossesTrail();
+		Assert.Equal("NetworkGrid", NextScene());
+		Assert.Equal(1, NetworkMatchController.networkMatchController.serverRoundWins);
 	}
 
 	// Who won the round from which collision, and what this device counts of it; the counters of
@@ -203,13 +213,17 @@ public class OnlineTests : EngineTest
 			Assert.Equal("NetworkGrid", NextScene());
 	}
 
+	// The other device leaves within 3 s of a death: the menu stays, the round's end is dropped.
 	[Fact]
 	public void OtherDeviceLeavingMidMatchReturnsToTheMenu()
 	{
 		StartRound();
+		otherAt = new Vector3(10, 0, 40);
+		RunUntil(() => NetworkRoundController.networkRoundController.roundOver);
 		NetworkServer.RemoveExternalConnection(other.connectionId);
 		Assert.Equal("MainMenu", NextScene());
-		Step();
+		Run(5);
+		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 		Assert.Equal("Disconnected from match", NetworkText);
 		Press();
 		Step();

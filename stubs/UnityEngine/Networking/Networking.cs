@@ -68,6 +68,7 @@ namespace UnityEngine.Networking
 		internal static bool active;
 		internal static NetworkManager manager;
 		internal static readonly List<NetworkConnection> connections = new List<NetworkConnection>();
+		internal static readonly List<GameObject> spawned = new List<GameObject>();
 
 		static NetworkServer()
 		{
@@ -76,6 +77,7 @@ namespace UnityEngine.Networking
 				active = false;
 				manager = null;
 				connections.Clear();
+				spawned.Clear();
 				ClientScene.ready = false;
 			};
 		}
@@ -94,6 +96,7 @@ namespace UnityEngine.Networking
 
 		internal static void Spawn(GameObject obj, NetworkConnection owner)
 		{
+			spawned.Add(obj);
 			List<NetworkBehaviour> behaviours = new List<NetworkBehaviour>();
 			Collect(obj.transform, behaviours);
 			foreach (NetworkBehaviour behaviour in behaviours)
@@ -189,8 +192,13 @@ namespace UnityEngine.Networking
 			return new NetworkClient();
 		}
 
+		// Closes the match and destroys what the server spawned.
 		public void StopHost()
 		{
+			foreach (GameObject obj in NetworkServer.spawned)
+				if (obj)
+					Destroy(obj);
+			NetworkServer.spawned.Clear();
 			if (hostedMatch != null)
 				NetworkMatch.open.Remove(hostedMatch);
 			hostedMatch = null;
