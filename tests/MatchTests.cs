@@ -81,6 +81,30 @@ public class MatchTests : GridTest
 		Assert.Equal(1, GameManager.gameManager.playerStats.matchWins);
 		Engine.Run(12f);
 		Assert.Equal("GridWin", SceneManager.GetActiveScene().name);
+
+		// Back in the main menu the match is over: the next one starts with no wins and no kills.
+		match.discKills = 1;
+		Engine.scenes["MainMenu"] = () => { };
+		MySceneManager.mySceneManager.ToScene(MySceneManager.Scenes.MainMenu, true);
+		Engine.Run(1f);
+		LoadGrid();
+		Assert.Equal(new int[4], MatchController.matchController.roundWins);
+		Assert.Equal(0, MatchController.matchController.discKills);
+	}
+
+	// Player 3 meets the player head-on while 2 and 4 are down: both die, so no one wins the round.
+	[Fact]
+	public void HeadOnCrashLeavesTheOtherCycleOutOfTheWinners()
+	{
+		LoadGrid();
+		RoundController.roundController.playerIsDead[1] = true;
+		RoundController.roundController.playerIsDead[3] = true;
+		GameObject.Find("Player3").transform.position += BodyOf("Player1") - BodyOf("Player3");
+
+		Engine.Frame();
+
+		Assert.Equal(0, MatchController.matchController.roundWins.Sum());
+		Assert.Equal(1, GameManager.gameManager.playerStats.roundDraws);
 	}
 
 	// The victim meets a part of another cycle; the cause is counted as a death of the player or

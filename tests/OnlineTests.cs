@@ -230,6 +230,39 @@ public class OnlineTests : EngineTest
 		Assert.Equal("Creating new match...", NetworkText);
 	}
 
+	// The notice shows in the first main menu after an online match only; a single-player match
+	// after it shows every cycle, the winner's particles and none of the online match's kills.
+	[Fact]
+	public void SinglePlayerResultsAfterAnOnlineMatchShowEveryCycle()
+	{
+		StartRound();
+		OtherCrossesTrail();
+		Assert.Equal("NetworkGrid", NextScene());
+		NetworkServer.RemoveExternalConnection(other.connectionId);
+		Assert.Equal("MainMenu", NextScene());
+		Step();
+		Assert.Equal("Disconnected from match", NetworkText);
+
+		Scenes.Register();
+		MySceneManager.mySceneManager.ToScene(MySceneManager.Scenes.Grid, false);
+		Assert.Equal("Grid", NextScene());
+		Run(0.1f);
+		MatchController.matchController.roundWins[0] = 2;
+		for (int i = 1; i < 4; i++)
+			RoundController.roundController.FullUpdate(i);
+		Assert.Equal("GridWin", NextScene());
+		Step();
+		Assert.Equal(4, UnityEngine.Object.FindObjectsOfType(typeof(PlayerColors)).Length);
+		Assert.NotNull(GameObject.Find("WinParticles1"));
+		RunUntil(() => GameObject.Find("Row7"));
+		Assert.Equal("+0", GameObject.Find("Row2").GetComponentsInChildren<Text>()[0].text);
+
+		MySceneManager.mySceneManager.ToScene(MySceneManager.Scenes.MainMenu, false);
+		Assert.Equal("MainMenu", NextScene());
+		Step();
+		Assert.Equal("", NetworkText);
+	}
+
 	// The cycle banks toward the turn, also when the turn crosses north.
 	[Theory]
 	[InlineData(80f, 100f, 1)]

@@ -296,6 +296,10 @@ public class MyNetworkManager : NetworkManager
 	public void ToMainMenu()
 	{
 		Debug.Log("ToMainMenu");
+		if (MatchController.matchController)
+		{
+			Destroy(MatchController.matchController.gameObject);
+		}
 		ServerChangeScene("MainMenu");
 	}
 	public void ToGridWin()

@@ -67,6 +67,12 @@ public class MySceneManager : MonoBehaviour
 			fadeImage.color = Color.black;
 		}
 
+		// The match kept across its rounds ends with the return to the main menu
+		if (scene == Scenes.MainMenu && MatchController.matchController)
+		{
+			Destroy(MatchController.matchController.gameObject);
+		}
+
 		// The scene loads at the end of this frame
 		SceneManager.LoadScene(scene.ToString());
 		yield return null;

@@ -1,6 +1,6 @@
 /*
- * Shows a disconnection notice on this label unless the network manager flags the main menu;
- * otherwise the label keeps its text.
+ * Shows a disconnection notice on this label unless the network manager flags the main menu,
+ * then flags it, so the notice shows once; otherwise the label keeps its text.
  */
 using UnityEngine;
 using UnityEngine.Networking;
@@ -14,6 +14,7 @@ public class NetworkText : MonoBehaviour {
         Text text = GetComponent<Text>();
         if (!MyNetworkManager.myNetworkManager.mainMenu) {
             text.text = "Disconnected from match";
+            MyNetworkManager.myNetworkManager.mainMenu = true;
         }
     }
 }

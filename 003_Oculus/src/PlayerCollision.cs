@@ -92,10 +92,10 @@ public class PlayerCollision : GridPlayerComponent{
 	}
 
 	public void InformDeath(Collider other) {
-		RoundController.roundController.FullUpdate(thisPlayer.index);
-
 		if (other.gameObject.name == "CycleBody" && !other.transform.GetComponent<ComputerCollision>().isInvincible) {
 			RoundController.roundController.QuickUpdate(other.transform.GetComponent<GridPlayerComponent>().thisPlayer.index);
 		}
+
+		RoundController.roundController.FullUpdate(thisPlayer.index);
 	}
 }
