@@ -111,7 +111,8 @@ public class CycleTests : GridTest
 		Upgrades(0)[2] = 2;
 		GameManager.gameManager.powerups[3] = 0;
 		StartRound();
-		Rotator.localRotation = Quaternion.Euler(0, -90, 0);
+		// East, then north-west: clear of the walls and the other cycles' trails.
+		Rotator.localRotation = Quaternion.Euler(0, 90, 0);
 		AudioSource error = Get<AudioSource>("ErrorAudio");
 
 		Swipe(VRInput.SwipeDirection.LEFT);
@@ -120,6 +121,7 @@ public class CycleTests : GridTest
 		Assert.Equal(4, GameManager.gameManager.powerups[0]);
 
 		Engine.Run(3.1f);
+		Rotator.localRotation = Quaternion.Euler(0, -30, 0);
 		error.Stop();
 		Swipe(VRInput.SwipeDirection.LEFT);
 		Assert.False(error.isPlaying);
@@ -176,7 +178,7 @@ public class CycleTests : GridTest
 	{
 		StartRound();
 		Transform computer = GameObject.Find("Player2").transform;
-		computer.position = new Vector3(88, 0, -30);
+		computer.position = new Vector3(38, 0, -30);
 		Engine.Run(1f);
 		Assert.True(Vector3.Angle(computer.forward, Vector3.right) > 30f);
 		Assert.NotNull(GameObject.Find("Player2"));

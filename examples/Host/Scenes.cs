@@ -144,12 +144,13 @@ public static class Scenes
 		template.AddComponent<BoxCollider>();
 		ObjectPool pool = Add<ObjectPool>(Make("ObjectPool"), "pooledObject", template, "pooledAmount", 300);
 
+		// A 100 m square: along each axis a wall lies within reach of a computer's 100 m rays.
 		foreach (string wall in new[] { "North", "South", "East", "West" })
 		{
 			bool northSouth = wall == "North" || wall == "South";
 			float sign = wall == "North" || wall == "East" ? 1f : -1f;
-			GameObject go = Make(wall, null, northSouth ? new Vector3(0, 1, 100 * sign) : new Vector3(100 * sign, 1, 0), "Wall");
-			Add<BoxCollider>(go, "size", northSouth ? new Vector3(202, 2, 1) : new Vector3(1, 2, 202));
+			GameObject go = Make(wall, null, northSouth ? new Vector3(0, 1, 50 * sign) : new Vector3(50 * sign, 1, 0), "Wall");
+			Add<BoxCollider>(go, "size", northSouth ? new Vector3(102, 2, 1) : new Vector3(1, 2, 102));
 		}
 		Add<ChangeWallColors>(Make("Ground"), "tronGround", Material("Ground"));
 
@@ -174,7 +175,8 @@ public static class Scenes
 
 		GameObject pauseCanvas = Make("PauseCanvas");
 		Cycle[] cycles = new Cycle[4];
-		Vector3[] starts = { new Vector3(0, 0, -60), new Vector3(-60, 0, 0), new Vector3(0, 0, 60), new Vector3(60, 0, 0) };
+		// Each cycle starts 40 m out, heading in beside the centre, a quarter turn from the next.
+		Vector3[] starts = { new Vector3(-10, 0, -40), new Vector3(-40, 0, 10), new Vector3(10, 0, 40), new Vector3(40, 0, -10) };
 		for (int i = 0; i < 4; i++)
 			cycles[i] = MakeCycle(i, starts[i], pool);
 
