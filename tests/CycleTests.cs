@@ -174,6 +174,44 @@ public class CycleTests : GridTest
 	}
 
 	[Fact]
+	public void DiscThrownAgainAfterAnEarlyHitFliesItsFullTime()
+	{
+		Upgrades(2)[2] = 2;
+		StartRound();
+		// The computers leave; player 1 heads east, then north, clear of the walls.
+		for (int player = 2; player <= 4; player++)
+			GameObject.Find("Player" + player).SetActive(false);
+		Rotator.localRotation = Quaternion.Euler(0, 90, 0);
+		Swipe(VRInput.SwipeDirection.UP);
+		Engine.Frame();
+		GameObject disc = GameObject.Find("Disc");
+		GameObject trail = Obstacle("TrailCollider", "TrailCollider", disc.transform.position + disc.GetComponent<MoveDisc>().direction * 2);
+		Engine.Run(0.5f);
+		Assert.False(disc.activeSelf);
+		Object.Destroy(trail);
+
+		Engine.Run(2.6f);
+		Rotator.localRotation = Quaternion.identity;
+		Engine.Frame();
+		Swipe(VRInput.SwipeDirection.UP);
+		Engine.Run(2.5f);
+		Assert.True(disc.activeSelf);
+	}
+
+	[Fact]
+	public void ComputerWithOpenSpaceAheadKeepsGoing()
+	{
+		StartRound();
+		// From a corner, across the grid: nothing ahead within the rays' 100 m.
+		Transform computer = GameObject.Find("Player2").transform;
+		computer.position = new Vector3(-44, 0, -44);
+		computer.rotation = Quaternion.LookRotation(new Vector3(1, 0, 1));
+		Engine.Frame();
+		Assert.False(((ComputerCollision)Field(Get<MoveComputer>("Player2"), "computerCollision")).isInvincible);
+		Assert.Equal(45f, computer.eulerAngles.y, 3);
+	}
+
+	[Fact]
 	public void ComputerTurnsAwayFromAWall()
 	{
 		StartRound();

@@ -142,12 +142,12 @@ public class CreditsCanvasController : MonoBehaviour
         // Gives +1 or -1, so the same loop serves both gains and losses.
         int sign = change / Mathf.Abs(change);
 
-        // For an amount like 125, five credits move first, then the loop runs 12 steps of 10 (i =
-        // 0 to 110). For -125 the same happens with negative steps.
+        // For an amount like 125, the 5 over a multiple of ten move first, then the loop runs 12
+        // steps of 10 (i = 0 to 110). For -125 the same happens with negative steps.
         if (change % 10 != 0) 
         {
-            GameManager.gameManager.credits += (5 * sign);
-            change -= (5 * sign);
+            GameManager.gameManager.credits += (change % 10);
+            change -= (change % 10);
         }
 
         for (int i = 0; i < Mathf.Abs(change); i += 10)
@@ -175,7 +175,7 @@ public class CreditsCanvasController : MonoBehaviour
     /// </summary>
     public IEnumerator ChangeCreditsSmall (int change)
     {
-        int sign = change / Mathf.Abs(change);
+        int sign = (int)Mathf.Sign(change);
         for (int i = 0; i < Mathf.Abs(change); i++)
         {
             GameManager.gameManager.credits += (1 * sign);

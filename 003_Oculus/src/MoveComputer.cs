@@ -119,7 +119,9 @@ public class MoveComputer : GridPlayerComponent {
 		finalMask = ~(playerLayerMask | trailLayerMask | player1LayerMask);
 
 		RaycastHit hit;
-		Physics.Raycast(rayPosition, rayDirection, out hit, 100f, finalMask);
+		if (!Physics.Raycast(rayPosition, rayDirection, out hit, 100f, finalMask)) {
+			hit.distance = 100f;
+		}
 		return hit;
 	}
 

@@ -37,6 +37,7 @@ public class MoveDisc : MonoBehaviour {
 			direction = computerTransform.forward;
 		}
 
+		CancelInvoke("TurnOff");
 		Invoke("TurnOff", 5f);
 	}
 

@@ -54,4 +54,9 @@ public class NetworkBombController : NetworkBehaviour
 		Debug.Log("Bomb disabled");
 		Destroy(gameObject);
 	}
+
+	void OnDestroy()
+	{
+		Destroy(mat);
+	}
 }

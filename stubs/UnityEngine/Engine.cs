@@ -500,6 +500,11 @@ namespace UnityEngine
 			invocations.Add(new Invocation { owner = owner, method = method, due = Time.now + time, frame = frameCount });
 		}
 
+		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		{
+			invocations.RemoveAll(invocation => invocation.owner == (object)owner && invocation.method == method);
+		}
+
 		private static void RunInvokes()
 		{
 			foreach (Invocation invocation in invocations.ToArray())
