@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
@@ -47,13 +46,19 @@ public class PlayerProfileTests : EngineTest
 	}
 
 	[Fact]
-	public void SaveFileHoldingAnotherTypeIsRefused()
+	public void SaveFileHoldingAnotherTypeIsRefusedAndANewProfileSaved()
 	{
-		GameManager gameManager = StartGameManager();
 		using (FileStream file = File.Create(SaveFile))
 			new BinaryFormatter().Serialize(file, new List<string> { "not a profile" });
 
-		Assert.Throws<SerializationException>(() => gameManager.Load());
+		GameManager first = StartGameManager();
+		Assert.Equal(1, first.level);
+		Assert.Equal(0, first.credits);
+		first.credits = 750;
+		first.Save();
+		UnityEngine.Engine.Clear();
+
+		Assert.Equal(750, StartGameManager().credits);
 	}
 
 	private static int CountOwned(GameManager gameManager)

@@ -259,11 +259,22 @@ public class GameManager : MonoBehaviour
 			bf.Binder = new PlayerDataBinder();
 			FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
 
-			// Deserialize file stream to save game data
-			PlayerData data = (PlayerData)bf.Deserialize(file);
-
-			// Close file stream
-			file.Close();
+			// Deserialize file stream to save game data; a save that can't be read leaves credits
+			// at -1, so Start assigns the defaults
+			PlayerData data;
+			try
+			{
+				data = (PlayerData)bf.Deserialize(file);
+			}
+			catch (SerializationException)
+			{
+				return;
+			}
+			finally
+			{
+				// Close file stream
+				file.Close();
+			}
 
 			player1 = data.savedPlayer1;
 			level = data.savedLevel;
