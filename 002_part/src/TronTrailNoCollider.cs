@@ -60,6 +60,7 @@ public class TronTrailNoCollider : MonoBehaviour {
     // If this moved (hasn't been since spawn or last spawn) add a new mesh section and zero the timer.
     if (Time.time > nextSpawn && position != lastPosition) {
       sections.Unshift(position);
+      lastPosition = position;
       nextSpawn = Time.time + minTime;
     }
 
