@@ -198,7 +198,7 @@ public class NetworkPowerups : NetworkBehaviour {
     }
 
     void StartDiscRpc(Vector3 direction, int bodyColor, int emissionColor, float speedUpgrade, int totalCollisions) {
-        GameObject discClone = (GameObject) Instantiate(disc, discThrowRight.position, Quaternion.identity);
+        GameObject discClone = Instantiate(disc, discThrowRight.position, Quaternion.identity);
         NetworkMoveDisc discNetwork = discClone.GetComponent < NetworkMoveDisc > ();
         discNetwork.direction = direction;
         discNetwork.bodyColor = bodyColor;
@@ -221,7 +221,7 @@ public class NetworkPowerups : NetworkBehaviour {
     }
 
     void StartBombRpc(float scale, float time, bool serverBomb) {
-        GameObject bombClone = (GameObject) Instantiate(bomb, transform.position, Quaternion.identity);
+        GameObject bombClone = Instantiate(bomb, transform.position, Quaternion.identity);
         NetworkBombController bombNetwork = bombClone.GetComponent<NetworkBombController>();
         bombNetwork.serverBomb = serverBomb;
         bombNetwork.scale = scale;
