@@ -258,14 +258,14 @@ public class PowerupStoreCanvasController : MonoBehaviour {
     }
 
     int IntParseFast(string value) {
-        // Turns each character into its digit by subtracting 48, the code of '0', and shifts the
+        // Turns each character into its digit by subtracting the code of '0', and shifts the
         // total one decimal place per character: "2000" gives 2, 20, 200, 2000. There is no sign,
         // separator or range handling, so labels must hold only plain digits such as those
         // UpdateLevel writes.
         int result = 0;
         for (int i = 0; i < value.Length; i++) {
             char letter = value[i];
-            result = 10 * result + (letter - 48);
+            result = 10 * result + (letter - '0');
         }
         return result;
     }

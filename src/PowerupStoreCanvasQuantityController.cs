@@ -62,7 +62,7 @@ public class PowerupStoreCanvasQuantityController : MonoBehaviour {
         int result = 0;
         for (int i = 0; i < value.Length; i++) {
             char letter = value[i];
-            result = 10 * result + (letter - 48);
+            result = 10 * result + (letter - '0');
         }
         return result;
     }

@@ -197,14 +197,14 @@ public class StoreCanvasController : MonoBehaviour
 // Efficient Int Parse method.
 	private int IntParseFast(string value)
 	{
-		// Builds the value digit by digit: each character's code minus 48, the code of '0', is
+		// Builds the value digit by digit: each character's code minus that of '0' is
 		// added to ten times the running total, so "150" goes 1, 15, 150. The text must hold only
 		// decimal digits.
 		int result = 0;
 		for (int i = 0; i < value.Length; i++)
 		{
 			char letter = value[i];
-			result = 10 * result + (letter - 48);
+			result = 10 * result + (letter - '0');
 		}
 		return result;
 	}
