@@ -59,19 +59,19 @@ public class TextureAtlas : MonoBehaviour
 		}
 	}
 
-	public void SetMaterial ( GameColors.MeshType m_meshType, GameColors.BodyColor m_bodyType, GameColors.EmissionColor m_emissionColor  )
+	public void SetMaterial ( GameColors.MeshType m_meshType, GameColors.BodyColor m_bodyColor, GameColors.EmissionColor m_emissionColor  )
 	{
 		meshType = m_meshType;
-		bodyColor = m_bodyType;
+		bodyColor = m_bodyColor;
 		emissionColor = m_emissionColor;
 
 		SetMaterial ();
 	}
 	
-	public void SetMaterial ( GameColors.MeshType m_meshType, int m_bodyTypeIndex, int m_emissionColorIndex  )
+	public void SetMaterial ( GameColors.MeshType m_meshType, int m_bodyColorIndex, int m_emissionColorIndex  )
 	{
 		meshType = m_meshType;
-		bodyColor = (GameColors.BodyColor) m_bodyTypeIndex;
+		bodyColor = (GameColors.BodyColor) m_bodyColorIndex;
 		emissionColor = (GameColors.EmissionColor) m_emissionColorIndex;
 
 		SetMaterial ();
