@@ -79,7 +79,7 @@ public class GridWinCanvasController : MonoBehaviour
 		if (emissionColor == GameColors.EmissionColor.Blue)
 		{
 			// Only the kill type matching the emission colour gets a bonus: ×1.5 truncated on a
-			// metal body, ×2 on black. For example, 3 trail kills on metal trail give (int)(30 ×
+			// white body, ×2 on black. For example, 3 trail kills on white and blue give (int)(30 ×
 			// 1.5) = 45.
 			if (bodyColor == GameColors.BodyColor.White) trail = (int)(trail * 1.5);
 			else if (bodyColor == GameColors.BodyColor.Black) trail *= 2;
@@ -111,8 +111,8 @@ public class GridWinCanvasController : MonoBehaviour
 		}
 		else if (emissionColor == GameColors.EmissionColor.Red)
 		{
-			// Gold boosts the match award instead, so it adds nothing after a loss, where match is
-			// 0. A metal gold win gives 150 and a black gold win 200.
+			// Red boosts the match award instead, so it adds nothing after a loss, where match is
+			// 0. A white and red win gives 150 and a black and red win 200.
 			if (bodyColor == GameColors.BodyColor.White) match = (int)(match * 1.5);
 			else if (bodyColor == GameColors.BodyColor.Black) match *= 2;
 			else Debug.LogError("Could not identify bodyColor");

@@ -70,7 +70,7 @@ public class MatchController : MonoBehaviour {
 				players[i].bodyColor = GameColors.BodyColor.White;
 		}
 
-		//assign emission colors from randmized cool;
+		//assign emission colors from the randomized pool
 		for (int i = 1, j = 0; i < players.Length; i++, j++) {
 			//One of the colors in the Pool has already been used
 			if (colorPool[j] == (int)players[0].emissionColor) 
